@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using SQLite.Net;
+using Xamarin.Forms;
+using newDiary.Model;
+
+namespace newDiary.Android
+{
+    public class SQLite_Android : ISQLite
+    {
+        public SQLite_Android() { }
+        public SQLiteConnection GetConnection()
+        {
+
+            var sqliteFilename = "myDiary.db3";
+            string documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
+            var path = Path.Combine(documentsPath, sqliteFilename);
+
+            // Create the connection
+            if (!File.Exists(path))
+            {
+                File.Create(path);
+            }
+
+
+            var plat = new SQLite.Net.Platform.XamarinAndroid.SQLitePlatformAndroid();
+            var conn = new SQLite.Net.SQLiteConnection(plat, path);
+
+            // Return the database connection
+            return conn;
+        }
+    }
+}

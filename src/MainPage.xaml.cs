@@ -1,0 +1,34 @@
+using System;
+using Xamarin.Forms;
+
+namespace newDiary
+{
+    public partial class MainPage : ContentPage
+    {
+        /// <summary>
+        /// Countdown in seconds, with one tick per second, so 3 means sign-up opens after three
+        /// seconds.
+        /// </summary>
+        int i = 3;
+        public MainPage()
+        {
+            InitializeComponent();
+            Device.StartTimer(TimeSpan.FromSeconds(1), () =>
+            {
+                i--;
+                if (i == 0)
+                {
+                    Application.Current.MainPage = new RegistrationPage();
+                    // Returning false stops the timer.
+                    return false;
+                }
+                return true;
+            });
+        }
+
+        private void On_Clicked(object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new RegistrationPage();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Xamarin.Forms;
+namespace newDiary.Model
+{
+    public class EntryLengthValidatorBehavior : Behavior<Entry>
+    {
+
+        public int MaxLength { get; set; }
+
+        protected override void OnAttachedTo(Entry bindable)
+        {
+            base.OnAttachedTo(bindable);
+            bindable.TextChanged += OnEntryTextChanged;
+        }
+
+        protected override void OnDetachingFrom(Entry bindable)
+        {
+            base.OnDetachingFrom(bindable);
+            bindable.TextChanged -= OnEntryTextChanged;
+        }
+
+        void OnEntryTextChanged(object sender, TextChangedEventArgs e)
+        {
+            var entry = ((Entry)sender);
+            if (entry.Text.Length > MaxLength)
+            {
+                var text = entry.Text;
+                text = text.Remove(text.Length - 1);
+                entry.Text = text;
+            }
+        }
+    }
+}

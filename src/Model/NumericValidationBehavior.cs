@@ -1,0 +1,24 @@
+using System.Linq;
+
+using Xamarin.Forms;
+
+namespace newDiary.Model
+{
+    public class NumericValidationBehavior : Behavior<Entry>
+    {
+        protected override void OnAttachedTo(Entry entry)
+        { entry.TextChanged += OnEntryTextChanged; base.OnAttachedTo(entry); }
+        protected override void OnDetachingFrom(Entry entry)
+        { entry.TextChanged -= OnEntryTextChanged; base.OnDetachingFrom(entry); }
+        static void OnEntryTextChanged(object sender, TextChangedEventArgs args)
+        {
+            if (!string.IsNullOrWhiteSpace(args.NewTextValue))
+            {
+                bool isValid = args.NewTextValue.ToCharArray().All(x => IsDigit(x));
+                ((Entry)sender).Text = isValid ? args.NewTextValue : args.NewTextValue.Remove(args.NewTextValue.Length - 1);
+            }
+        }
+        private static bool IsDigit(char c) { return c >= '0' && c <= '9'; }
+    }
+
+}

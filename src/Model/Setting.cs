@@ -1,0 +1,6 @@
+namespace newDiary.Model
+{
+    class Setting
+    {
+    }
+}
