@@ -23,6 +23,12 @@ namespace newDiary
         private static Model.DebitCardDataAccess dbDebitCardUtils;
         private static Model.CreditCardDataAccess dbCreditCardUtils;
         private static Model.BankAccountDataAccess dbBankAccountUtils;
+        private static Model.PropertyDataAccess dbPropertyUtils;
+
+        /// <summary>
+        /// The properties AppSettings looks up; empty until AppSettings.RefreshSettings loads them.
+        /// </summary>
+        public static System.Collections.Generic.List<Model.AppProperty> AppProperties = new System.Collections.Generic.List<Model.AppProperty>();
 
         /// <summary>
         /// Stays 0 until some code assigns it, so anything reading it earlier sees a zero width.
@@ -111,6 +117,17 @@ namespace newDiary
                     dbBankAccountUtils = new Model.BankAccountDataAccess();
 
                 return dbBankAccountUtils;
+            }
+        }
+
+        public static Model.PropertyDataAccess DAPropertyUtil
+        {
+            get
+            {
+                if (dbPropertyUtils == null)
+                    dbPropertyUtils = new Model.PropertyDataAccess();
+
+                return dbPropertyUtils;
             }
         }
 

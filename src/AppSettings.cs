@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using newDiary.Model;
 
 namespace newDiary
 {

@@ -1,4 +1,3 @@
-using newDiary.Custom;
 using newDiary.Model;
 
 using System;

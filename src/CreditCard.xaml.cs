@@ -6,7 +6,6 @@ using Xamarin.Forms;
 
 using newDiary.Model;
 using Plugin.Media;
-using Plugin.CurrentActivity;
 using Plugin.Share;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;

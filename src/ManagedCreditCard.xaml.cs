@@ -152,7 +152,7 @@ namespace newDiary
                                         // the front photo fields are blanked. A field added to
                                         // CreditCard but not copied here would be overwritten by
                                         // its default.
-                                        CreditCard cred = new CreditCard();
+                                        Model.CreditCard cred = new Model.CreditCard();
                                         cred.ID = item.ID;
                                         cred.FrontPhotoName = "";
                                         cred.FrontPhotoPath = "";
@@ -245,7 +245,7 @@ namespace newDiary
                                 {
                                         // Same full-row copy as for the front photo, but here the
                                         // front fields are kept and the back fields are blanked.
-                                        CreditCard cred = new CreditCard();
+                                        Model.CreditCard cred = new Model.CreditCard();
                                         cred.ID = item.ID;
                                         cred.FrontPhotoName = item.FrontPhotoName;
                                         cred.FrontPhotoPath = item.FrontPhotoPath;

@@ -150,6 +150,11 @@ namespace newDiary
             isView = false;
             fab.IsVisible = false;
             tbSave.Icon = "saveIcon.png";
+            // The stored photos stay with the card unless they are changed or removed here.
+            strFrontPath = debit.FrontPhotoPath;
+            strFrontPhotoName = debit.FrontPhotoName;
+            strBackPath = debit.BackPhotoPath;
+            strBackPhotoName = debit.BackPhotoName;
             if (debit.FrontPhotoPath == "")
             {
                 frontPhoto.Source = ("cardImage.png");
@@ -397,7 +402,7 @@ namespace newDiary
         /// two-digit year from 15 to 40. For example, "3/25" passes, while "03/25", "3/2025" and
         /// "13/25" fail.
         /// </summary>
-        private bool validThru(string strValid)
+        internal static bool validThru(string strValid)
         {
             bool isValidMonth = false;
             bool isValidYear = false;

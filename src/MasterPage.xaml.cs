@@ -1,5 +1,4 @@
 using newDiary.Model;
-using newDiary.Model.Utilities;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Services;
-using SampleNoteApp.Model;
 using SQLite.Net;
 using System;
 using Xamarin.Forms;

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace newDiary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class manageContacts : ContentPage
     {
         /// <summary>

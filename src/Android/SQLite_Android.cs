@@ -4,6 +4,7 @@ using SQLite.Net;
 using Xamarin.Forms;
 using newDiary.Model;
 
+[assembly: Dependency(typeof(newDiary.Android.SQLite_Android))]
 namespace newDiary.Android
 {
     public class SQLite_Android : ISQLite

@@ -1,4 +1,3 @@
-using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 
 namespace newDiary.Model

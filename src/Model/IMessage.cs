@@ -1,0 +1,8 @@
+namespace newDiary.Model
+{
+    public interface IMessage
+    {
+        void LongAlert(string message);
+        void ShortAlert(string message);
+    }
+}

@@ -1,0 +1,7 @@
+namespace newDiary.Model
+{
+    public interface ISQLite
+    {
+        SQLite.Net.SQLiteConnection GetConnection();
+    }
+}
