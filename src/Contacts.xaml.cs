@@ -59,6 +59,8 @@ namespace newDiary
             // otherwise hit contact.Name below.
             if (e.SelectedItem == null) return;
             Contact contact = e.SelectedItem as Contact;
+            // Clearing the selection lets the same row be tapped again.
+            lstContacts.SelectedItem = null;
 
             string actionContact = await DisplayActionSheet("Select", "Cancel", null, "Call " + contact.Name + "" ,"View Contact","Delete Contact");
 

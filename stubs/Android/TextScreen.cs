@@ -72,12 +72,13 @@ namespace Xamarin.Forms.Platform.Android
                 Action work;
                 if (!posted.TryTake(out work))
                 {
-                    bool waiting = DateTime.Now < waitUntil;
+                    var waitLeft = waitUntil - DateTime.Now;
+                    bool waiting = waitLeft > TimeSpan.Zero;
                     if (Print(printDue && !waiting))
                         printDue = false;
                     if (waiting)
                     {
-                        if (!posted.TryTake(out work, waitUntil - DateTime.Now))
+                        if (!posted.TryTake(out work, waitLeft))
                             continue;
                     }
                     else if (BlockingCollection<Action>.TakeFromAny(new[] { posted, commands }, out work) == 1)
@@ -144,10 +145,10 @@ namespace Xamarin.Forms.Platform.Android
             var tools = chain.SelectMany(p => p.ToolbarItems).Select(ToolName).Where(n => n != "").ToList();
             if (tools.Count > 0)
                 lines.Add("toolbar: " + string.Join(" ", tools.Select(t => "[" + t + "]")));
-            if (chain[0] is FlyoutPage flyout)
+            if (Menu(chain) is Page menu)
             {
                 lines.Add("menu:");
-                foreach (var view in Views(flyout.Flyout))
+                foreach (var view in Views(menu))
                     Describe(view, lines);
                 lines.Add("page:");
             }
@@ -259,15 +260,17 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// The x:Name of a view: its StyleId, else the name it has in the name scope of its page.
+        /// The x:Name of a view: its StyleId, else the name it has in the name scope of a page on
+        /// the screen.
         /// </summary>
         static string NameOf(Element element)
         {
             if (!string.IsNullOrEmpty(element.StyleId))
                 return element.StyleId;
-            for (Element scope = element; scope != null; scope = scope.Parent)
+            var chain = Chain();
+            foreach (var page in Menu(chain) is Page menu ? chain.Concat(new[] { menu }) : chain)
             {
-                if (NameScope.GetNameScope(scope) is NameScope names)
+                if (NameScope.GetNameScope(page) is NameScope names)
                 {
                     var name = ((Dictionary<string, object>)namesField.GetValue(names)).FirstOrDefault(n => n.Value == element).Key;
                     if (name != null)
@@ -422,7 +425,16 @@ namespace Xamarin.Forms.Platform.Android
         {
             var chain = Chain();
             var views = Views(chain[chain.Count - 1]);
-            return chain[0] is FlyoutPage flyout ? Views(flyout.Flyout).Concat(views) : views;
+            return Menu(chain) is Page menu ? views.Concat(Views(menu)) : views;
+        }
+
+        /// <summary>
+        /// The menu of a flyout page, shown while its detail is at the root of its navigation.
+        /// </summary>
+        static Page Menu(List<Page> chain)
+        {
+            var flyout = chain[0] as FlyoutPage;
+            return flyout != null && !(flyout.Detail is NavigationPage navigation && navigation.StackDepth > 1) ? flyout.Flyout : null;
         }
 
         /// <summary>
