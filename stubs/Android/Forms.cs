@@ -19,7 +19,6 @@ namespace Xamarin.Forms
         {
             Device.SetIdiom(TargetIdiom.Phone);
             Device.PlatformServices = new HeadlessPlatformServices();
-            Device.Info = new HeadlessDeviceInfo();
             DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
         }
     }
@@ -41,13 +40,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             return new ResourceDictionary();
         }
-    }
-
-    class HeadlessDeviceInfo : DeviceInfo
-    {
-        public override Size PixelScreenSize => new Size(1080, 1920);
-        public override Size ScaledScreenSize => new Size(360, 640);
-        public override double ScalingFactor => 3;
     }
 
     /// <summary>
@@ -74,11 +66,6 @@ namespace Xamarin.Forms.Platform.Android
                 else
                     timer.Dispose();
             }), null, interval, Timeout.InfiniteTimeSpan);
-        }
-
-        public Ticker CreateTicker()
-        {
-            return new HeadlessTicker();
         }
 
         public Assembly[] GetAssemblies()
@@ -113,29 +100,11 @@ namespace Xamarin.Forms.Platform.Android
             TextScreen.Quit();
         }
 
+        public Ticker CreateTicker() => throw new NotSupportedException();
         public string GetHash(string input) => throw new NotSupportedException();
         public string GetMD5Hash(string input) => throw new NotSupportedException();
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
         public void OpenUriAction(Uri uri) => throw new NotSupportedException();
-    }
-
-    /// <summary>
-    /// Animation frames, sent on the UI thread about sixty times a second while animations run.
-    /// </summary>
-    class HeadlessTicker : Ticker
-    {
-        Timer timer;
-
-        protected override void EnableTimer()
-        {
-            timer = new Timer(_ => TextScreen.Post(() => SendSignals()), null, 16, 16);
-        }
-
-        protected override void DisableTimer()
-        {
-            timer?.Dispose();
-            timer = null;
-        }
     }
 }

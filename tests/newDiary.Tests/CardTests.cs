@@ -7,9 +7,7 @@ namespace newDiary.Tests
     {
         static Phone OpenCards(params string[] pictures)
         {
-            var phone = new Phone(pictures);
-            phone.Start();
-            phone.Register();
+            var phone = Phone.Registered(pictures);
             phone.Send("select listView 2");
             return phone;
         }

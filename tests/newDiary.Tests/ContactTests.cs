@@ -7,9 +7,7 @@ namespace newDiary.Tests
     {
         static Phone OpenContacts(params string[] pictures)
         {
-            var phone = new Phone(pictures);
-            phone.Start();
-            phone.Register();
+            var phone = Phone.Registered(pictures);
             phone.Send("select listView 1");
             return phone;
         }

@@ -5,18 +5,10 @@ namespace newDiary.Tests
 {
     public class NoteTests
     {
-        static Phone OpenNotes(params string[] pictures)
-        {
-            var phone = new Phone(pictures);
-            phone.Start();
-            phone.Register();
-            return phone;
-        }
-
         [Fact]
         public void NotesAreAddedWithPhotosSearchedEditedSharedAndDeleted()
         {
-            using (var phone = OpenNotes("me.jpg"))
+            using (var phone = Phone.Registered("me.jpg"))
             {
                 phone.Send("tap Plus.png");
                 Assert.Contains("toast: Please enter Title.", phone.Send("tool saveIcon.png"));
@@ -59,7 +51,7 @@ namespace newDiary.Tests
         [Fact]
         public void PhotosAreRenumberedAfterARemoval()
         {
-            using (var phone = OpenNotes("a.jpg", "b.jpg", "c.jpg"))
+            using (var phone = Phone.Registered("a.jpg", "b.jpg", "c.jpg"))
             {
                 phone.Send("tap Plus.png");
                 phone.Send("type txtTitle Trip");
@@ -84,10 +76,8 @@ namespace newDiary.Tests
         [Fact]
         public void BankAccountsAreAddedViewedEditedSearchedAndDeleted()
         {
-            using (var phone = new Phone())
+            using (var phone = Phone.Registered())
             {
-                phone.Start();
-                phone.Register();
                 phone.Send("select listView 3");
                 phone.Send("tap Plus.png");
                 Assert.Contains("toast: Please enter Bank Name.", phone.Send("tool saveIcon.png"));
@@ -126,10 +116,8 @@ namespace newDiary.Tests
         [Fact]
         public void ProfileAndPasscodeAreChangedInSettings()
         {
-            using (var phone = new Phone("new.jpg"))
+            using (var phone = Phone.Registered("new.jpg"))
             {
-                phone.Start();
-                phone.Register();
                 phone.Send("select listView 4");
                 phone.Send("tap Edit Profile");
                 phone.Send("type txtName Johnny");

@@ -85,6 +85,17 @@ namespace newDiary.Tests
             return Send("click Submit");
         }
 
+        /// <summary>
+        /// A started app with a user registered, on the menu's first page.
+        /// </summary>
+        public static Phone Registered(params string[] albumPictures)
+        {
+            var phone = new Phone(albumPictures);
+            phone.Start();
+            phone.Register();
+            return phone;
+        }
+
         public List<T> Query<T>(string sql, params object[] args) where T : new()
         {
             using (var db = new SQLite.SQLiteConnection(Path.Combine(Data, "myDiary.db3")))

@@ -65,10 +65,8 @@ namespace newDiary.Tests
         [Fact]
         public void NextStartUnlocksOnlyWithThePasscode()
         {
-            using (var phone = new Phone())
+            using (var phone = Phone.Registered())
             {
-                phone.Start();
-                phone.Register();
                 phone.Quit();
                 phone.Start();
                 var unlock = phone.Send("wait 4");
@@ -84,10 +82,8 @@ namespace newDiary.Tests
         [Fact]
         public void ForgottenPasscodeIsResetWithTheSecretAnswer()
         {
-            using (var phone = new Phone())
+            using (var phone = Phone.Registered())
             {
-                phone.Start();
-                phone.Register();
                 phone.Quit();
                 phone.Start();
                 phone.Send("wait 4");
