@@ -16,6 +16,9 @@ namespace newDiary
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 i--;
+                // Start has already opened sign-up: stop and leave that page as it is.
+                if (Application.Current.MainPage != this)
+                    return false;
                 if (i == 0)
                 {
                     Application.Current.MainPage = new RegistrationPage();

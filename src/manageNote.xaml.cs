@@ -323,7 +323,7 @@ namespace newDiary
 			}
 
 			imageLayout.Children.RemoveAt(int.Parse(button.CommandParameter.ToString()));
-			// Passing true stops the redraw from reloading newPhotoList from the database and
+			// Passing true stops the redraw from reloading the lists from the database and
 			// undoing the deletion.
 			GetPhotoFromDB(intId, true);
 		}
@@ -382,16 +382,16 @@ namespace newDiary
 		} 
 
 		/// <summary>
-		/// isDeleted true means photoList may be refetched but newPhotoList is kept, so the redraw
-		/// shows the edited in-memory list.
+		/// isDeleted true means neither list is refetched, so the redraw shows the edited in-memory
+		/// list.
 		/// </summary>
 		protected void GetPhotoFromDB(int iNoteId, bool isDeleted)
 		{
 			if (intNoteId != 0)
 			{
-				photoList = App.DAPhotoUtil.GetAllPhotoItemDetails(iNoteId);
 				if (!isDeleted)
 				{
+					photoList = App.DAPhotoUtil.GetAllPhotoItemDetails(iNoteId);
 					newPhotoList = App.DAPhotoUtil.GetAllPhotoItemDetails(iNoteId);
 				}
 			}

@@ -400,14 +400,20 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         static T Find<T>(string name, IEnumerable<View> among = null) where T : View
         {
-            var views = (among ?? ShownViews()).OfType<T>().ToList();
-            return views.FirstOrDefault(v => NameOf(v) == name)
-                ?? views.FirstOrDefault(v => Value(v) == name || (v as InputView)?.Placeholder == name || Path.GetFileName(Value(v) ?? "") == name)
+            return Named<T>(name, among ?? ShownViews()).FirstOrDefault()
                 ?? throw new CommandError("no " + typeof(T).Name.ToLowerInvariant() + " " + name);
         }
 
+        static List<T> Named<T>(string name, IEnumerable<View> among) where T : View
+        {
+            var views = among.OfType<T>().ToList();
+            var named = views.Where(v => NameOf(v) == name).ToList();
+            return named.Count > 0 ? named : views.Where(v => Value(v) == name || (v as InputView)?.Placeholder == name || Path.GetFileName(Value(v) ?? "") == name).ToList();
+        }
+
         /// <summary>
-        /// "NAME" finds a shown view; "NAME ROW" finds it in that row of a shown list view.
+        /// "NAME" finds a shown view; "NAME N" finds it in row N of a shown list view, or, where
+        /// no list view holds it, takes the Nth (from 0) shown view of that name.
         /// </summary>
         static T FindInRow<T>(string rest) where T : View
         {
@@ -415,8 +421,11 @@ namespace Xamarin.Forms.Platform.Android
             if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out int row))
             {
                 string name = string.Join(" ", parts.Take(parts.Length - 1));
-                var rowViews = ShownViews().OfType<ListView>().SelectMany(l => Rows(l).Skip(row).Take(1)).SelectMany(r => Views(r.Item2));
-                return Find<T>(name, rowViews.ToList());
+                var lists = ShownViews().OfType<ListView>().ToList();
+                if (Named<T>(name, lists.SelectMany(l => Rows(l)).SelectMany(r => Views(r.Item2))).Count > 0)
+                    return Find<T>(name, lists.SelectMany(l => Rows(l).Skip(row).Take(1)).SelectMany(r => Views(r.Item2)).ToList());
+                var shown = Named<T>(name, ShownViews());
+                return row < shown.Count ? shown[row] : throw new CommandError("no " + typeof(T).Name.ToLowerInvariant() + " " + rest);
             }
             return Find<T>(rest);
         }

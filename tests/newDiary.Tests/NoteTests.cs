@@ -61,8 +61,10 @@ namespace newDiary.Tests
                     phone.Send("answer Album");
                     phone.Send("answer " + picture);
                 }
-                phone.Send("click removeIcon.png");
-                phone.Send("click removeIcon.png");
+                phone.Send("tool saveIcon.png");
+                phone.Send("select lstNoteView 0");
+                phone.Send("click removeIcon.png 1");
+                phone.Send("click removeIcon.png 0");
                 phone.Send("tool saveIcon.png");
                 var photo = Assert.Single(phone.Query<Model.PhotoItem>("select * from PhotoItem"));
                 Assert.Equal(phone.Data + "/Pictures/c.jpg", photo.PhotoPath);

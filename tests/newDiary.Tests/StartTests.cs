@@ -12,8 +12,7 @@ namespace newDiary.Tests
                 Assert.Contains("button btnStart: Start", phone.Start());
                 Assert.Contains("entry txtName", phone.Send("click Start"));
                 phone.Send("type txtName John");
-                // The splash timer still runs out after the button, opening a new sign-up page.
-                Assert.Contains("entry txtName: \"\"", phone.Send("wait 4"));
+                Assert.Contains("entry txtName: \"John\"", phone.Send("wait 4"));
             }
         }
 
