@@ -141,7 +141,7 @@ namespace newDiary
             Image item = (Image)sender;
             var objRecognizers = item.GestureRecognizers;
             var lstNote = App.DAUtil.GetAllNotedDetails();
-            var gestureItem = (TapGestureRecognizer)sender;
+            var gestureItem = (TapGestureRecognizer)objRecognizers[0];
             var result = lstNote.Where(itm => itm.ID == (int.Parse(gestureItem.CommandParameter.ToString()))).FirstOrDefault();
         }
 

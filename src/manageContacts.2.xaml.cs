@@ -118,8 +118,8 @@ namespace newDiary
             if (string.IsNullOrEmpty(ct.WorkCompany) && string.IsNullOrEmpty(ct.WorkTitle))
             {
                 stackViewOrganisationHeaderLayout.IsVisible = false;
-                mainViewStackLayout.Children.Remove(lblViewPhoneWorkHeader);
-                mainViewStackLayout.Children.Remove(lblViewPhoneWork);
+                mainViewStackLayout.Children.Remove(stackViewOrganisationHeaderLayout);
+                mainViewStackLayout.Children.Remove(stackViewOrganisationLayout);
             }
             else
             {

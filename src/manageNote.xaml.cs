@@ -31,8 +31,8 @@ namespace newDiary
         /// </summary>
         public static int intNoteId = 0;
 		/// <summary>
-		/// Hex colour saved with the note; static, so it is cleared after a save to stop a later
-		/// new note inheriting it.
+		/// Hex colour saved with the note; static, so it is cleared when a page opens and after a
+		/// save to stop a later note inheriting it.
 		/// </summary>
 		public static string strtBackValue = string.Empty;
 		public static int iPhotoIndex = 0;
@@ -52,6 +52,7 @@ namespace newDiary
 			txtTitle.Focus();
 
 			editorNote.Text = "Story";
+			strtBackValue = string.Empty;
 			if (note == null)
 			{
 				this.Title = string.Format("{0}  {1}", DateTime.Now.ToShortDateString(), DateTime.Now.ToShortTimeString());
@@ -455,7 +456,8 @@ namespace newDiary
 			else
 			{
 				notes.Title = txtTitle.Text;
-				notes.NoteDetails = editorNote.Text;
+				// The grey "Story" placeholder is no story, so it is saved as empty.
+				notes.NoteDetails = editorNote.Text.Equals("Story") ? "" : editorNote.Text;
 				// The date is stamped on every save, so editing a note moves its date to now.
 				notes.CreateFormatDate = DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString();
 				notes.CreatedDate = DateTime.Now;

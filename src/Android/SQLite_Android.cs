@@ -20,7 +20,7 @@ namespace newDiary.Android
             // Create the connection
             if (!File.Exists(path))
             {
-                File.Create(path);
+                File.Create(path).Dispose();
             }
 
 

@@ -25,6 +25,8 @@ namespace newDiary.Tests
                 phone.Send("back");
                 Assert.DoesNotContain("/Pictures/Sample/", phone.Send("click removeIcon.png"));
                 Assert.Contains("toast: 'Groceries' has been added successfully", phone.Send("tool saveIcon.png"));
+                phone.Send("select lstNoteView 0");
+                phone.Send("back");
                 phone.Send("tap Plus.png");
                 phone.Send("type txtTitle Gym");
                 Assert.Matches(@"0: Gym .*\s+1: Groceries", phone.Send("tool saveIcon.png"));
@@ -45,6 +47,7 @@ namespace newDiary.Tests
                 Assert.Contains("toast: 'Groceries' deleted successfully", phone.Send("answer Yes"));
                 Assert.Empty(phone.Query<Model.PhotoItem>("select * from PhotoItem"));
                 Assert.Equal(new[] { "Gym" }, phone.Query<Model.Note>("select * from Note").Select(n => n.Title));
+                Assert.Equal("", phone.Query<Model.Note>("select * from Note").Single().BackGroundColor);
             }
         }
 
