@@ -1,22 +1,21 @@
 namespace newDiary {
     using Xamarin.Forms;
+    using Xamarin.Forms.Internals;
     using Xamarin.Forms.Xaml;
     using Rg.Plugins.Popup.Pages;
     using Rg.Plugins.Popup.Services;
     using System;
     
     
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("F:\\New Project\\newDiary_Backup_Image_PopUp\\newDiary\\newDiary\\ViewPhoto.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public class ViewPhoto : PopupPage {
         
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
         private Image imgDisplay;
         
         public ViewPhoto(string imgUrl) {
             this.InitializeComponent();
-            if ((imgUrl != null)) {
-                imgDisplay.Source = ((ImageSource)(imgUrl));
+            if (imgUrl != null) {
+                imgDisplay.Source = imgUrl;
             }
         }
         
@@ -24,10 +23,9 @@ namespace newDiary {
             PopupNavigation.PopAsync(true);
         }
         
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
         private void InitializeComponent() {
-            if (((global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null) 
-                        && (global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider(this.GetType()) != null))) {
+            if (Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null
+                        && Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider(this.GetType()) != null) {
                 this.__InitComponentRuntime();
                 return;
             }
@@ -36,29 +34,29 @@ namespace newDiary {
             Frame frame;
             StackLayout innerLayout;
             ViewPhoto page = this;
-            Xamarin.Forms.Internals.INameScope nameScope = new global::Xamarin.Forms.Internals.NameScope();
-            Xamarin.Forms.Internals.NameScope.SetNameScope(page, nameScope);
-            Xamarin.Forms.Internals.NameScope.SetNameScope(image = new global::Xamarin.Forms.Image(), nameScope);
-            Xamarin.Forms.Internals.NameScope.SetNameScope(innerLayout = new global::Xamarin.Forms.StackLayout(), nameScope);
-            Xamarin.Forms.Internals.NameScope.SetNameScope(frame = new global::Xamarin.Forms.Frame(), nameScope);
-            Xamarin.Forms.Internals.NameScope.SetNameScope(stackLayout = new global::Xamarin.Forms.StackLayout(), nameScope);
+            INameScope nameScope = new NameScope();
+            NameScope.SetNameScope(page, nameScope);
+            NameScope.SetNameScope(image = new Image(), nameScope);
+            NameScope.SetNameScope(innerLayout = new StackLayout(), nameScope);
+            NameScope.SetNameScope(frame = new Frame(), nameScope);
+            NameScope.SetNameScope(stackLayout = new StackLayout(), nameScope);
             nameScope.RegisterName("imgDisplay", image);
             imgDisplay = image;
-            stackLayout.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, Xamarin.Forms.LayoutOptions.Center);
-            stackLayout.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, Xamarin.Forms.LayoutOptions.Center);
-            frame.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, Xamarin.Forms.Color.Transparent);
-            frame.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Xamarin.Forms.Thickness(0));
-            image.SetValue(global::Xamarin.Forms.VisualElement.HeightRequestProperty, 300D);
-            image.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, 300D);
-            image.SetValue(global::Xamarin.Forms.Image.AspectProperty, Xamarin.Forms.Aspect.AspectFill);
+            stackLayout.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
+            stackLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+            frame.SetValue(VisualElement.BackgroundColorProperty, Color.Transparent);
+            frame.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
+            image.SetValue(VisualElement.HeightRequestProperty, 300D);
+            image.SetValue(VisualElement.WidthRequestProperty, 300D);
+            image.SetValue(Image.AspectProperty, Aspect.AspectFill);
             innerLayout.Children.Add(image);
-            frame.SetValue(global::Xamarin.Forms.ContentView.ContentProperty, innerLayout);
+            frame.SetValue(ContentView.ContentProperty, innerLayout);
             stackLayout.Children.Add(frame);
-            page.SetValue(global::Xamarin.Forms.ContentPage.ContentProperty, stackLayout);
+            page.SetValue(ContentPage.ContentProperty, stackLayout);
         }
         
         private void __InitComponentRuntime() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(ViewPhoto));
+            Extensions.LoadFromXaml(this, typeof(ViewPhoto));
             imgDisplay = this.FindByName<Image>("imgDisplay");
         }
     }

@@ -6,8 +6,8 @@ using XLabs.Forms.Controls;
 
 namespace newDiary
 {
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class manageBankAccount : global::Xamarin.Forms.ContentPage
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class manageBankAccount : ContentPage
 	{
 		public bool isView = true;
 		private readonly FloatingActionButtonView fab;
