@@ -76,10 +76,10 @@ namespace newDiary
 			App.AppProperties = PropertyList;
         }
 
-        public static void RemoveSettings(int strId)
+        public static void RemoveSettings(int intId)
         {
 			var PropertyList = App.AppProperties;
-			var item = PropertyList.FirstOrDefault(i => i.ID == strId);
+			var item = PropertyList.FirstOrDefault(i => i.ID == intId);
 			if (item != null)
 			{
 				App.DAPropertyUtil.DeleteProperty(item);

@@ -125,12 +125,12 @@ namespace newDiary
         protected async void OnContactTapGestureRecognizerTapped(object sender, EventArgs args)
         {
             var viewSelected = (Label)sender;
-            string strNumber = viewSelected.Text;
+            string strName = viewSelected.Text;
 
             var allContacts = App.DAContactUtil.GetAllContactDetails();
             // Looks the contact up by the label's displayed name, so with duplicate names only the
             // first match is acted on; no match leaves contactlistitem null.
-            Contact contactlistitem = allContacts.Where(itm => itm.Name == strNumber.Trim()).FirstOrDefault();
+            Contact contactlistitem = allContacts.Where(itm => itm.Name == strName.Trim()).FirstOrDefault();
 
             string actionContact = await DisplayActionSheet("Select", "Cancel", null, "Make Call",  "View Contact", "Delete Contact");
 
@@ -161,8 +161,8 @@ namespace newDiary
             string imageFilePath = string.Empty;
             if (viewSelected.Source is FileImageSource)
             {
-                FileImageSource lblVideoName = (FileImageSource)viewSelected.Source;
-                imageFilePath = lblVideoName.File;
+                FileImageSource fileImageSource = (FileImageSource)viewSelected.Source;
+                imageFilePath = fileImageSource.File;
             }
 
             // The default placeholder image opens no enlarged view; any other file path, or an

@@ -117,16 +117,16 @@ namespace newDiary
         {
             bool confirm;
             var item = (Button)sender;
-            List<newDiary.Model.CreditCard> card = App.DACreditCardUtil.GetAllCreditCardDetails();
+            List<newDiary.Model.CreditCard> creditCards = App.DACreditCardUtil.GetAllCreditCardDetails();
             // The ID comes back from the row's CommandParameter binding and is parsed from text;
             // the card is looked up in a fresh full list, not the filtered one, so a row hidden by
             // the search still resolves.
-            var list = card.Where(itm => itm.ID == int.Parse(item.CommandParameter.ToString())).FirstOrDefault();
-            var titleName = list.CardName.ToString();
+            var listitem = creditCards.Where(itm => itm.ID == int.Parse(item.CommandParameter.ToString())).FirstOrDefault();
+            var titleName = listitem.CardName.ToString();
             confirm = await DisplayAlert("Confirm", "Are you sure to delete '" + titleName + "'?", "Yes", "No");
             if (confirm)
             {
-                App.DACreditCardUtil.DeleteCreditCardItem(list);
+                App.DACreditCardUtil.DeleteCreditCardItem(listitem);
                 showCreditCarddetails(searchCreditCardBar.Text.Trim());
                 ShowToastMessage.ShowMessage("'" + titleName + "' deleted successfully");
             }

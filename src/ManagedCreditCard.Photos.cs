@@ -94,8 +94,8 @@ namespace newDiary
             // The placeholder "cardImage.png" marks "no photo yet"; the cast assumes Source is
             // always a FileImageSource, which holds while only file paths and that placeholder are
             // assigned.
-            FileImageSource p = (FileImageSource)frontPhoto.Source;
-            string strFileName = p.File;
+            FileImageSource sourceFront = (FileImageSource)frontPhoto.Source;
+            string strFileName = sourceFront.File;
 
             // In view mode a tap only opens the photo, and does nothing while the placeholder is
             // shown.
@@ -200,8 +200,8 @@ namespace newDiary
         /// </summary>
         protected async void OnTapbackPhotoTapped(object sender, EventArgs e)
         {
-            FileImageSource p = (FileImageSource)backPhoto.Source;
-            string strFileName = p.File;
+            FileImageSource sourceBack = (FileImageSource)backPhoto.Source;
+            string strFileName = sourceBack.File;
             if (isView)
             {
                 if(strFileName != "cardImage.png")

@@ -121,8 +121,8 @@ namespace newDiary
       // Only a file source carries a name to pass on; other source types leave the value empty.
       if (photo.Source is FileImageSource)
       {
-        var v = (FileImageSource)photo.Source;
-        photoValue = v.File;
+        var fileImageSource = (FileImageSource)photo.Source;
+        photoValue = fileImageSource.File;
 
       }
       

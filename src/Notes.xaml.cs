@@ -75,11 +75,11 @@ namespace newDiary
             if (e.SelectedItem == null)
                 return;
 
-            var photo_edit = e.SelectedItem as newDiary.Model.Note;
+            var note = e.SelectedItem as newDiary.Model.Note;
             // Clearing the selection lets the same row be tapped again. It raises ItemSelected
             // once more with null, which the guard above ignores.
             lstNoteView.SelectedItem = null;
-            await Navigation.PushAsync(new manageNote(photo_edit));
+            await Navigation.PushAsync(new manageNote(note));
         }
         public void showNotedetails(string strNote)
         {
@@ -124,8 +124,8 @@ namespace newDiary
                 App.DAUtil.DeleteNote(listitem);
                 // Photos are looked up by the note's ID and removed one by one after the note
                 // itself.
-                var lstphotoId =App.DAPhotoUtil.GetAllPhotoItemDetails(int.Parse(item.CommandParameter.ToString()));
-                foreach(var itm in lstphotoId)
+                var lstPhoto =App.DAPhotoUtil.GetAllPhotoItemDetails(int.Parse(item.CommandParameter.ToString()));
+                foreach(var itm in lstPhoto)
                 {
                     App.DAPhotoUtil.DeletePhotoItem(itm);
                 }

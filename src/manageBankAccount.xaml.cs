@@ -152,8 +152,8 @@ namespace newDiary
 		{
 			if (isUpdate == true)
 			{
-				var notebooks1 = App.DABankAccountUtil.GetAllBankAccountDetailsByNameExists(txtBankName.Text.Trim(), intBankAccountId);
-				if (notebooks1.Count > 0)
+				var lbankAccount = App.DABankAccountUtil.GetAllBankAccountDetailsByNameExists(txtBankName.Text.Trim(), intBankAccountId);
+				if (lbankAccount.Count > 0)
 				{
 					newDiary.Model.ShowToastMessage.ShowMessage("'" + txtBankName.Text.Trim() + "' already exists.");
 				}
@@ -169,8 +169,8 @@ namespace newDiary
 			}
 			else
 			{
-				var notebooks2 = App.DABankAccountUtil.GetAllBankAccountDetailsByName(txtBankName.Text.Trim());
-				if (notebooks2.Count > 0)
+				var lbankAccount = App.DABankAccountUtil.GetAllBankAccountDetailsByName(txtBankName.Text.Trim());
+				if (lbankAccount.Count > 0)
 				{
 					newDiary.Model.ShowToastMessage.ShowMessage("'" + txtBankName.Text.Trim() + "' already exists.");
 				}

@@ -577,19 +577,19 @@ namespace newDiary
                         return;
                     }
 
-                    var file_2 = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                    var file1 = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                     {
                         PhotoSize = PhotoSize.Medium
                     });
 
                     // A null result means the user closed the picker without choosing, and the
                     // current photo stays.
-                    if (file_2 == null)
+                    if (file1 == null)
                         return;
 
-                    img.Source = file_2.Path.ToString();
-                    strPath = file_2.Path.ToString();
-                    strPhotoName = file_2.Path.ToString().Substring(file_2.Path.ToString().LastIndexOf("/") + 1);
+                    img.Source = file1.Path.ToString();
+                    strPath = file1.Path.ToString();
+                    strPhotoName = file1.Path.ToString().Substring(file1.Path.ToString().LastIndexOf("/") + 1);
                     break;
                 default:
                     break;

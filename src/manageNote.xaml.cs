@@ -34,7 +34,7 @@ namespace newDiary
 		/// Hex colour saved with the note; static, so it is cleared when a page opens and after a
 		/// save to stop a later note inheriting it.
 		/// </summary>
-		public static string strtBackValue = string.Empty;
+		public static string strBackValue = string.Empty;
 		public static int iPhotoIndex = 0;
         public int intNoOfTap = 0;
 		public List<PhotoItem> photoList;
@@ -52,7 +52,7 @@ namespace newDiary
 			txtTitle.Focus();
 
 			editorNote.Text = "Story";
-			strtBackValue = string.Empty;
+			strBackValue = string.Empty;
 			if (note == null)
 			{
 				this.Title = string.Format("{0}  {1}", DateTime.Now.ToShortDateString(), DateTime.Now.ToShortTimeString());
@@ -105,35 +105,35 @@ namespace newDiary
 					this.editorNote.BackgroundColor = Color.LightGreen;
 					// Each stored hex value is the ARGB form of the colour applied above, so
 					// getData can restore it with Color.FromHex.
-					strtBackValue = "#FF90EE90";
+					strBackValue = "#FF90EE90";
 					break;
 				case "Red":
 					this.outerLayout.BackgroundColor = Color.LightPink;
 					this.imageLayout.BackgroundColor = Color.LightPink;
 					this.txtTitle.BackgroundColor = Color.LightPink;
 					this.editorNote.BackgroundColor = Color.LightPink;
-					strtBackValue = "#FFFFB6C1";
+					strBackValue = "#FFFFB6C1";
 					break;
 				case "Yellow":
 					this.outerLayout.BackgroundColor = Color.LightYellow;
 					this.imageLayout.BackgroundColor = Color.LightYellow;
 					this.txtTitle.BackgroundColor = Color.LightYellow;
 					this.editorNote.BackgroundColor = Color.LightYellow;
-					strtBackValue = "#FFFFFFE0";
+					strBackValue = "#FFFFFFE0";
 					break;
 				case "Blue":
 					this.outerLayout.BackgroundColor = Color.LightSkyBlue;
 					this.imageLayout.BackgroundColor = Color.LightSkyBlue;
 					this.txtTitle.BackgroundColor = Color.LightSkyBlue;
 					this.editorNote.BackgroundColor = Color.LightSkyBlue;
-					strtBackValue = "#FF87CEFA";
+					strBackValue = "#FF87CEFA";
 					break;
 				case "Gray":
 					this.outerLayout.BackgroundColor = Color.LightSlateGray;
 					this.imageLayout.BackgroundColor = Color.LightSlateGray;
 					this.txtTitle.BackgroundColor = Color.LightSlateGray;
 					this.editorNote.BackgroundColor = Color.LightSlateGray;
-					strtBackValue = "#FF778899";
+					strBackValue = "#FF778899";
 					break;
 			}
 
@@ -141,8 +141,8 @@ namespace newDiary
 
 		protected async void tbExport_Clicked(object sender, EventArgs e)
 		{
-			string actionBackColor = await DisplayActionSheet("Select Export Option", "Cancel", null, "Txt", "Image");
-			switch (actionBackColor)
+			string actionExport = await DisplayActionSheet("Select Export Option", "Cancel", null, "Txt", "Image");
+			switch (actionExport)
 			{
 				case "Txt":
 					break;
@@ -307,8 +307,8 @@ namespace newDiary
 		public void deletePhoto_OnClicked(Object sender, EventArgs e)
 		{
 			var button = (Button)sender;
-			var directUint = int.Parse(button.CommandParameter.ToString());
-			photoList.RemoveAt(directUint);
+			var intIndex = int.Parse(button.CommandParameter.ToString());
+			photoList.RemoveAt(intIndex);
 
 			// newPhotoList is rebuilt from photoList so the list saved later matches what is
 			// shown.
@@ -370,14 +370,14 @@ namespace newDiary
 			this.Title = note.Title.ToString();
 			string strBackColor = note.BackGroundColor.ToString();
 			// An empty stored colour leaves the default backgrounds; the value is copied into
-			// strtBackValue so a later save keeps it.
+			// strBackValue so a later save keeps it.
 			if (!string.IsNullOrEmpty(note.BackGroundColor))
 			{
 				this.outerLayout.BackgroundColor = Xamarin.Forms.Color.FromHex(note.BackGroundColor.ToString()); 
 				this.imageLayout.BackgroundColor = Xamarin.Forms.Color.FromHex(note.BackGroundColor.ToString()); 
 				this.txtTitle.BackgroundColor = Xamarin.Forms.Color.FromHex(note.BackGroundColor.ToString()); 
 				this.editorNote.BackgroundColor = Xamarin.Forms.Color.FromHex(note.BackGroundColor.ToString()); 
-				strtBackValue = note.BackGroundColor.ToString();
+				strBackValue = note.BackGroundColor.ToString();
 			}
 
 		} 
@@ -461,7 +461,7 @@ namespace newDiary
 				// The date is stamped on every save, so editing a note moves its date to now.
 				notes.CreateFormatDate = DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString();
 				notes.CreatedDate = DateTime.Now;
-				notes.BackGroundColor = strtBackValue;
+				notes.BackGroundColor = strBackValue;
 
 				if (isUpdate == false)
 				{
@@ -470,7 +470,7 @@ namespace newDiary
 					// it.
 					var lstNote = App.DAUtil.GetLastNotedId().Take(1).ToList();
 					var intIds = (from x in lstNote select x.ID).ToArray();
-					intId = int.Parse(intIds[0].ToString());
+					intId = intIds[0];
 					ShowToastMessage.ShowMessage("'" + txtTitle.Text.Trim() + "' has been added successfully");
 				}
 				else
@@ -498,7 +498,7 @@ namespace newDiary
 				}
 				// Flags the notes list to refresh when this page is popped.
 				Notes.notefirst = true;
-				strtBackValue = string.Empty;
+				strBackValue = string.Empty;
 				await Navigation.PopAsync(true);
 			}
 

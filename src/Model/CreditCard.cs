@@ -66,10 +66,10 @@ namespace newDiary.Model
             return DLs;
         }
 
-        public List<CreditCard> GetAllCreditCardDetailsById(int contactId)
+        public List<CreditCard> GetAllCreditCardDetailsById(int creditId)
         {
             List<CreditCard> DLs;
-            DLs = dbConn.Query<CreditCard>("Select * From [CreditCard] where id=?", contactId);
+            DLs = dbConn.Query<CreditCard>("Select * From [CreditCard] where id=?", creditId);
             return DLs;
         }
 
