@@ -112,7 +112,7 @@ namespace newDiary
 					{
 						List<newDiary.Model.Registration> lstGetReg = App.DARegUtil.GetAllRegistrationDetails();
 
-						Registration objReg = lstGetReg.ToList().FirstOrDefault();
+						Registration objReg = lstGetReg.FirstOrDefault();
 
 						objReg.ProfilephotoName = string.Empty;
 						objReg.ProfilephotoPath = string.Empty;
@@ -371,7 +371,7 @@ namespace newDiary
 					strOldPwd = rs.Password.ToString();
 					strSeqQn = rs.SeqQn.ToString();
 					strFogetAnswer = rs.SeqAns.ToString();
-					intProfileId = int.Parse(rs.ID.ToString());
+					intProfileId = rs.ID;
 
 					if (!string.IsNullOrEmpty(rs.ProfilephotoPath))
 					{

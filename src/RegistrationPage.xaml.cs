@@ -263,7 +263,7 @@ namespace newDiary
             else
             {
                 List<Registration> lstAllRegistration = App.DARegUtil.GetAllRegistrationDetails();
-                Registration objRegister = lstAllRegistration.ToList().FirstOrDefault();
+                Registration objRegister = lstAllRegistration.FirstOrDefault();
                 objRegister.Password = txtNewPassword.Text.Trim();
                 App.DARegUtil.EditRegistrationItem(objRegister);
                 ShowToastMessage.ShowMessage("New Passcode has been reset successfully.");

@@ -28,7 +28,7 @@ namespace newDiary
                       
             if (!string.IsNullOrEmpty(ct.ContactPhotoPath))
             {
-                contactViewPhoto.Source = ct.ContactPhotoPath.ToString();
+                contactViewPhoto.Source = ct.ContactPhotoPath;
             }
             else
             {
@@ -37,7 +37,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.Name))
             {
-                lblViewName.Text = (ct.Name).ToString();
+                lblViewName.Text = ct.Name;
             }
             else
             {
@@ -46,7 +46,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.NickName))
             {
-                lblNickname.Text = (ct.NickName).ToString().Trim();
+                lblNickname.Text = ct.NickName.Trim();
                 stackViewNicknameHeaderLayout.IsVisible = true;
                 stackViewNicknameLayout.IsVisible = true;
             }
@@ -76,7 +76,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberMobile))
             {
-                lblViewPhoneMobile.Text = (ct.PhoneNumberMobile).ToString().Trim();
+                lblViewPhoneMobile.Text = ct.PhoneNumberMobile.Trim();
                 lblViewPhoneMobileHeader.IsVisible = true;
             }
             else
@@ -89,7 +89,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberHome))
             {
-                lblViewPhoneHome.Text = (ct.PhoneNumberHome).ToString().Trim();
+                lblViewPhoneHome.Text = ct.PhoneNumberHome.Trim();
                 lblViewPhoneHomeHeader.IsVisible = true;
             }
             else
@@ -102,7 +102,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberWork))
             {
-                lblViewPhoneWork.Text = (ct.PhoneNumberWork).ToString().Trim();
+                lblViewPhoneWork.Text = ct.PhoneNumberWork.Trim();
                 lblViewPhoneWorkHeader.IsVisible = true;
             }
             else
@@ -128,7 +128,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.WorkCompany))
             {
-                lblViewWorkCompany.Text = (ct.WorkCompany).ToString().Trim();
+                lblViewWorkCompany.Text = ct.WorkCompany.Trim();
                 lblViewWorkCompanyHeader.IsVisible = true;
             }
             else
@@ -141,7 +141,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.WorkTitle))
             {
-                lblViewWorkTitle.Text = (ct.WorkTitle).ToString().Trim();
+                lblViewWorkTitle.Text = ct.WorkTitle.Trim();
                 lblViewWorkTitleHeader.IsVisible = true;
             }
             else
@@ -152,11 +152,8 @@ namespace newDiary
                 mainViewStackLayout.Children.Remove(lblViewWorkTitle);
             }
 
-            // Birthday goes through ToString and then DateTime.Parse, so the round trip depends on
-            // the current culture reading back its own default format. A string that fails to
-            // parse throws here.
-            lblViewbDayDatePicker.Text = (DateTime.Parse(ct.Birthday.ToString()).ToString("dd-MMM-yyyy"));
-            lblViewaDayDatePicker.Text = (DateTime.Parse(ct.Anniversary.ToString()).ToString("dd-MMM-yyy"));
+            lblViewbDayDatePicker.Text = ct.Birthday.ToString("dd-MMM-yyyy");
+            lblViewaDayDatePicker.Text = ct.Anniversary.ToString("dd-MMM-yyy");
 
             // The email header and layout go only when all three addresses are empty. Each address
             // row is still dropped separately when it is empty.
@@ -173,7 +170,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailPersonal))
             {
-                lblViewEmailPersonal.Text = (ct.EmailPersonal).ToString().Trim();
+                lblViewEmailPersonal.Text = ct.EmailPersonal.Trim();
                 lblViewEmailPersonalHeader.IsVisible = true;
             }
             else
@@ -186,7 +183,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailWork))
             {
-                lblViewEmailWork.Text = (ct.EmailWork).ToString().Trim();
+                lblViewEmailWork.Text = ct.EmailWork.Trim();
                 lblViewEmailWorkHedaer.IsVisible = true;
             }
             else
@@ -199,7 +196,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailOther))
             {
-                lblViewEmailOther.Text = (ct.EmailOther).ToString().Trim();
+                lblViewEmailOther.Text = ct.EmailOther.Trim();
                 lblVIewEmailOtherHeader.IsVisible = true;
             }
             else
@@ -225,7 +222,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.IMAIM))
             {
-                lblViewIM1.Text = (ct.IMAIM).ToString().Trim();
+                lblViewIM1.Text = ct.IMAIM.Trim();
                 lblViewIM1Header.IsVisible = true;
             }
             else
@@ -238,7 +235,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.IMWindowsLive))
             {
-                lblViewIM2.Text = (ct.IMWindowsLive).ToString().Trim();
+                lblViewIM2.Text = ct.IMWindowsLive.Trim();
                 lblViewIM2Header.IsVisible = true;
             }
             else
@@ -264,7 +261,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressCurrent))
             {
-                lblViewAddressCurrent.Text = (ct.AddressCurrent).ToString().Trim();
+                lblViewAddressCurrent.Text = ct.AddressCurrent.Trim();
                 lblViewAddressCurrentHeader.IsVisible = true;
             }
             else
@@ -277,7 +274,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressPermanent))
             {
-                lblViewAddressPermanent.Text = (ct.AddressPermanent).ToString().Trim();
+                lblViewAddressPermanent.Text = ct.AddressPermanent.Trim();
                 lblViewAddressPermanentHeader.IsVisible = true;
             }
             else
@@ -290,7 +287,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressOffice))
             {
-                lblViewAddressOffice.Text = (ct.AddressOffice).ToString().Trim();
+                lblViewAddressOffice.Text = ct.AddressOffice.Trim();
                 lblViewAddressOfficeHeader.IsVisible = true;
             }
             else
@@ -305,7 +302,7 @@ namespace newDiary
             // one field.
             if (!string.IsNullOrEmpty(ct.Websites))
             {
-                lblViewWebsite.Text = (ct.Websites).ToString().Trim();
+                lblViewWebsite.Text = ct.Websites.Trim();
                 stackViewWebsiteHeaderLayout.IsVisible = true;
             }
             else
@@ -318,7 +315,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.Notes))
             {
-                lblViewNote.Text = (ct.Notes).ToString().Trim();
+                lblViewNote.Text = ct.Notes.Trim();
                 stackViewNoteHeaderLayout.IsVisible = true;
             }
             else
@@ -358,7 +355,7 @@ namespace newDiary
             if (!string.IsNullOrEmpty(ct.ContactPhotoPath))
             {
                 strPath = ct.ContactPhotoPath;
-                contactPhoto.Source = ct.ContactPhotoPath.ToString();
+                contactPhoto.Source = ct.ContactPhotoPath;
             }else
             {
                 strPath = "";
@@ -366,7 +363,7 @@ namespace newDiary
             }
             if (!string.IsNullOrEmpty(ct.Name))
             {
-                txtName.Text = (ct.Name).ToString();
+                txtName.Text = ct.Name;
             }
             else
             {
@@ -375,7 +372,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.NickName))
             {
-                txtNickname.Text = (ct.NickName).ToString().Trim();
+                txtNickname.Text = ct.NickName.Trim();
             }
             else
             {
@@ -384,7 +381,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberMobile))
             {
-                txtPhoneMobile.Text = (ct.PhoneNumberMobile).ToString().Trim();
+                txtPhoneMobile.Text = ct.PhoneNumberMobile.Trim();
             }
             else
             {
@@ -393,7 +390,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberHome))
             {
-                txtPhoneHome.Text = (ct.PhoneNumberHome).ToString().Trim();
+                txtPhoneHome.Text = ct.PhoneNumberHome.Trim();
             }
             else
             {
@@ -402,7 +399,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.PhoneNumberWork))
             {
-                txtPhoneWork.Text = (ct.PhoneNumberWork).ToString().Trim();
+                txtPhoneWork.Text = ct.PhoneNumberWork.Trim();
             }
             else
             {
@@ -411,7 +408,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.WorkCompany))
             {
-                txtWorkCompany.Text = (ct.WorkCompany).ToString().Trim();
+                txtWorkCompany.Text = ct.WorkCompany.Trim();
             }
             else
             {
@@ -420,7 +417,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.WorkTitle))
             {
-                txtWorkTitle.Text = (ct.WorkTitle).ToString().Trim();
+                txtWorkTitle.Text = ct.WorkTitle.Trim();
             }
             else
             {
@@ -434,7 +431,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailPersonal))
             {
-                txtEmailPersonal.Text = (ct.EmailPersonal).ToString().Trim();
+                txtEmailPersonal.Text = ct.EmailPersonal.Trim();
             }
             else
             {
@@ -443,7 +440,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailWork))
             {
-                txtEmailWork.Text = (ct.EmailWork).ToString().Trim();
+                txtEmailWork.Text = ct.EmailWork.Trim();
             }
             else
             {
@@ -452,7 +449,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.EmailOther))
             {
-                txtEmailOther.Text = (ct.EmailOther).ToString().Trim();
+                txtEmailOther.Text = ct.EmailOther.Trim();
             }
             else
             {
@@ -461,7 +458,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.IMAIM))
             {
-                txtIM1.Text = (ct.IMAIM).ToString().Trim();
+                txtIM1.Text = ct.IMAIM.Trim();
             }
             else
             {
@@ -470,7 +467,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.IMWindowsLive))
             {
-                txtIM2.Text = (ct.IMWindowsLive).ToString().Trim();
+                txtIM2.Text = ct.IMWindowsLive.Trim();
             }
             else
             {
@@ -479,7 +476,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressCurrent))
             {
-                txtAddressCurrent.Text = (ct.AddressCurrent).ToString().Trim();
+                txtAddressCurrent.Text = ct.AddressCurrent.Trim();
             }
             else
             {
@@ -488,7 +485,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressPermanent))
             {
-                txtAddressPermanent.Text = (ct.AddressPermanent).ToString().Trim();
+                txtAddressPermanent.Text = ct.AddressPermanent.Trim();
             }
             else
             {
@@ -497,7 +494,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.AddressOffice))
             {
-                txtAddressOffice.Text = (ct.AddressOffice).ToString().Trim();
+                txtAddressOffice.Text = ct.AddressOffice.Trim();
             }
             else
             {
@@ -506,7 +503,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.Websites))
             {
-                txtWebsite.Text = (ct.Websites).ToString().Trim();
+                txtWebsite.Text = ct.Websites.Trim();
             }
             else
             {
@@ -515,7 +512,7 @@ namespace newDiary
 
             if (!string.IsNullOrEmpty(ct.Notes))
             {
-                txtNote.Text = (ct.Notes).ToString().Trim();
+                txtNote.Text = ct.Notes.Trim();
             }
             else
             {

@@ -382,7 +382,7 @@ namespace newDiary
                                 List<Contact> conList = App.DAContactUtil.GetAllContactDetailsById(intContactId);
                                 // FirstOrDefault gives null if no row has this ID, and the next
                                 // line would then throw.
-                                Contact c = conList.ToList().FirstOrDefault();
+                                Contact c = conList.FirstOrDefault();
                                 c.ContactPhotoName = string.Empty;
                                 c.ContactPhotoPath = string.Empty;
                                 App.DAContactUtil.EditContactItem(c);
