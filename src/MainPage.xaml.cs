@@ -9,17 +9,17 @@ namespace newDiary
         /// Countdown in seconds, with one tick per second, so 3 means sign-up opens after three
         /// seconds.
         /// </summary>
-        int i = 3;
+        int intSeconds = 3;
         public MainPage()
         {
             InitializeComponent();
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
-                i--;
+                intSeconds--;
                 // Start has already opened sign-up: stop and leave that page as it is.
                 if (Application.Current.MainPage != this)
                     return false;
-                if (i == 0)
+                if (intSeconds == 0)
                 {
                     Application.Current.MainPage = new RegistrationPage();
                     // Returning false stops the timer.
